@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using plantManager;
-using levelManager;
 using PlayerControls;
 using objectiveManager;
 using audioManager;
