@@ -55,6 +55,9 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
+        /// <summary>The objects at the top of the hierarchy, in the order they were made.</summary>
+        public static List<GameObject> Roots() => objects.Where(g => g.transform.parent == null).ToList();
+
         static List<MonoBehaviour> Behaviours() => Active().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
 
         internal static IEnumerable<GameObject> Active() => objects.Where(g => g.activeInHierarchy);
