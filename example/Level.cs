@@ -170,6 +170,7 @@ namespace Example
             var uiTexts = new[] { "BiomassText", "EnergyText", "WaterText" }.Select(name => Label(name, prefabs, 0, 30, "+").gameObject).ToList();
             GameObject pestPrefab = Make("Pest", prefabs, Vector3.zero);
             pestPrefab.AddComponent<SpriteRenderer>().sprite = Art("pest");
+            pestPrefab.AddComponent<PestManager.PestBehaviour>().damage = 2;
             pest.pestPrefab = pestPrefab;
             GameObject plantStats = UI("PlantStatsPanel", prefabs, 960, 540);
             Label("Title", plantStats.transform, 0, 100, "Plant stats");
