@@ -141,9 +141,8 @@ namespace objectiveManager {
                                 if (objectiveProgress[i] >= levelGoals[completedObjectives][i].amountToComplete) {
                                     completionText.gameObject.SetActive(true);
                                     completionText.text = "Objective " + levelGoals[completedObjectives][i].objectiveType + " " + levelGoals[completedObjectives][i].amountToComplete + " " + levelGoals[completedObjectives][i].targetPlant.plantName + " Complete!";
-                                    // Marks the row done; objectiveComplete is never set here, so
-                                    // ObjectiveCheck only sees Grow goals that were completed
-                                    // elsewhere.
+                                    // Marks the row done and the objective complete for ObjectiveCheck.
+                                    levelGoals[completedObjectives][i].objectiveComplete = true;
                                     GameObject.Find(levelGoals[completedObjectives][i].objectiveName).transform.GetChild(1).GetComponent<Text>().text = "✓ " + GameObject.Find(levelGoals[completedObjectives][i].objectiveName).transform.GetChild(1).GetComponent<Text>().text;
 
                                 }
@@ -249,7 +248,7 @@ namespace objectiveManager {
             player = GameObject.FindGameObjectWithTag("Player");
             // Sized to the current stage; zero when no stages remain or the stage is unassigned.
             objectiveProgress = new int[completedObjectives < levelGoals.Length && levelGoals[completedObjectives] != null ? levelGoals[completedObjectives].Length : 0];
-            completionText.enabled = false;
+            completionText.gameObject.SetActive(false);
             int tempInt = 0;
             if (completedObjectives < levelGoals.Length) {
                 foreach (Objective keyObjective in levelGoals[completedObjectives]) {
