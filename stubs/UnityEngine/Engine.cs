@@ -71,7 +71,7 @@ namespace UnityEngine
         static void Try(Action call)
         {
             try { call(); }
-            catch (Exception e) { Console.WriteLine(e is TargetInvocationException t ? t.InnerException : e); }
+            catch (Exception e) { Console.WriteLine(e); }
         }
 
         /// <summary>Advances a coroutine; false once it has ended.</summary>

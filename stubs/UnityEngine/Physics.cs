@@ -97,7 +97,6 @@ namespace UnityEngine
     /// <summary>An orthographic camera; screen points are pixels from the lower left.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
         public int pixelWidth = 1920, pixelHeight = 1080;
 
