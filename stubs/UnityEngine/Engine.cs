@@ -138,7 +138,7 @@ namespace UnityEngine
 
         internal static void Unload()
         {
-            objects.Where(g => g.transform.parent == null).ToList().ForEach(Kill);
+            Roots().ForEach(Kill);
             timers.Clear();
             destroying.Clear();
         }
@@ -149,7 +149,7 @@ namespace UnityEngine
             loading = true;
             try { build(); }
             finally { loading = false; }
-            foreach (GameObject g in Active().ToList()) g.components.ToList().ForEach(Awake);
+            Roots().ForEach(root => root.AwakeTree());
         }
     }
 

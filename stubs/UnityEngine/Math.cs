@@ -25,13 +25,8 @@ namespace UnityEngine
         public override int GetHashCode() => HashCode.Combine(x, y);
         public override string ToString() => $"({x:0.00}, {y:0.00})";
 
-        public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-
-        public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-        {
-            float distance = Distance(current, target);
-            return distance <= maxDistanceDelta || distance == 0 ? target : current + (target - current) * (maxDistanceDelta / distance);
-        }
+        public static float Distance(Vector2 a, Vector2 b) => Vector3.Distance(a, b);
+        public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta) => Vector3.MoveTowards(current, target, maxDistanceDelta);
 
         /// <summary>Unsigned angle in degrees; 0 when either vector is zero.</summary>
         public static float Angle(Vector2 from, Vector2 to)

@@ -156,7 +156,7 @@ namespace UnityEngine
         {
             for (Type type = from.GetType(); type != typeof(Component); type = type.BaseType)
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField))))
+                    if (field.IsPublic || field.IsDefined(typeof(SerializeField)))
                     {
                         object value = field.GetValue(from);
                         field.SetValue(to, value is Object o && map.TryGetValue(o, out Object mapped) ? mapped : value);
