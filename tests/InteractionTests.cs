@@ -1,12 +1,9 @@
 using objectiveManager;
-using PlayerControls;
 using UnityEngine;
 using Xunit;
 
 public class InteractionTests : Play
 {
-    static GameObject Carried => Get<PlayerActions>("Player").currentPickup;
-
     [Fact]
     public void AClickOnAPlantOpensTheWheelAndF2ClosesIt()
     {

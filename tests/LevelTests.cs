@@ -1,5 +1,4 @@
 using objectiveManager;
-using PlayerControls;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -68,11 +67,11 @@ public class LevelTests : Play
         Assert.Equal("WaterPlant_2", Get<Image>("ProductImage").sprite.name);
         Do("press BuyButton");
         Assert.Equal(10, Energy);
-        Assert.Null(Get<PlayerActions>("Player").currentPickup);
+        Assert.Null(Carried);
 
         Do("press PreviousButton", "press BuyButton");
         Assert.Null(GameObject.Find("ShopMenu"));
-        Assert.Equal("Fern", Get<PlayerActions>("Player").currentPickup.name);
+        Assert.Equal("Fern", Carried.name);
         Assert.Equal(10 - 5, Energy);
         Do("button OpenShop");
         Assert.NotNull(GameObject.Find("ShopMenu"));

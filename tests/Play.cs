@@ -50,6 +50,8 @@ public abstract class Play : IDisposable
 
     protected static Transform Player => GameObject.Find("Player").transform;
 
+    protected static GameObject Carried => Get<PlayerControls.PlayerActions>("Player").currentPickup;
+
     protected static int Energy => Get<objectiveManager.ResourceManager>("LevelManager").GetEnergyBalance();
     protected static int Biomass => Get<objectiveManager.ResourceManager>("LevelManager").GetBiomassBalance();
     protected static int Water => Get<objectiveManager.ResourceManager>("LevelManager").GetWaterBalance();
