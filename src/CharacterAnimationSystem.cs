@@ -39,7 +39,7 @@ public class CharacterAnimationSystem : MonoBehaviour
    
     void AnimatePlayer()
     {
-        // Exact float matches; an angle outside these seven values keeps the last sprite.
+        // Exact float matches; an angle outside these eight values keeps the last sprite.
         if (playerMove.angle == 90)
         {
             spriteRenderer.sprite = eb_Up;
@@ -60,6 +60,12 @@ public class CharacterAnimationSystem : MonoBehaviour
             spriteRenderer.sprite = eb_Down_Right;
             spriteRenderer.sortingOrder = 5;
             spriteRenderer.flipX = true;
+        }
+        else if (playerMove.angle == 0)
+        {
+            spriteRenderer.sprite = eb_Right;
+            spriteRenderer.flipX = true;
+            spriteRenderer.sortingOrder = 5;
         }
         else if (playerMove.angle == -90)
         {

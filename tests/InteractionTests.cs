@@ -40,15 +40,29 @@ public class InteractionTests : Play
     {
         var resources = Get<ResourceManager>("LevelManager");
         resources.SetWaterBalance(0);
-        string output = Do("click " + Cell(6, -3), "press WaterButton", "wait 2.5");
+        string output = Do("click " + Cell(1, 1), "press WaterButton", "wait 0.2");
         Assert.Contains("sound: error", output);
         Assert.DoesNotContain("splash", output);
 
-        var fern = PlantAt(1, 1);
+        var far = PlantAt(6, -3);
         resources.SetWaterBalance(5);
-        Assert.Contains("sound: splash", Do("click " + Cell(1, 1), "press WaterButton", "wait 2.5"));
-        Assert.True(Vector3.Distance(Player.position, fern.transform.position) <= 1.25f);
-        Assert.Equal(4, Water);
+        Assert.Contains("sound: splash", Do("click " + Cell(6, -3), "press WaterButton", "wait 2.5"));
+        Assert.True(Vector3.Distance(Player.position, far.transform.position) <= 1.25f);
+    }
+
+    [Fact]
+    public void TheBucketRefillsTheWaterOneATickUpToItsCapacity()
+    {
+        Do("click " + Cell(-4, -2), "press RecycleButton", "wait 2.5");
+        Assert.Null(PlantAt(-4, -2));
+        Get<ResourceManager>("LevelManager").SetWaterBalance(0);
+        for (int water = 1; water <= 5; water++)
+        {
+            Do("wait 1");
+            Assert.Equal(water, Water);
+        }
+        Do("wait 3");
+        Assert.Equal(5, Water);
     }
 
     [Fact]

@@ -9,16 +9,19 @@ public class MovementTests : Play
     {
         Do("click " + Cell(3, -2));
         var steps = new List<Vector3>();
+        var robot = Get<SpriteRenderer>("Screen");
+        var sprites = new List<string>();
         for (int frame = 0; frame < 150; frame++)
         {
             Do("wait 0.02");
             steps.Add(Player.position);
+            sprites.Add(robot.sprite.name);
         }
         Assert.Contains(steps, p => IsAt(p, 1, -1));
         Assert.Contains(steps, p => IsAt(p, 2, -2));
         Assert.True(IsAt(Player.position, 3, -2));
-        var robot = Get<SpriteRenderer>("Screen");
-        Assert.Equal("eb_Down_Right", robot.sprite.name);
+        Assert.Contains("eb_Down_Right", sprites);
+        Assert.Equal("eb_Right", robot.sprite.name);
         Assert.True(robot.flipX);
     }
 

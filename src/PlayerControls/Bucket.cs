@@ -38,9 +38,9 @@ namespace PlayerControls
 
             currentWaterLevelDisplay.maxValue = waterCapacity;
 
-            // The tick handler is empty, so no regen is driven from here.
             TimeTickSystem.OnTick += (object sender, TimeTickSystem.OnTickEventArgs e) => 
             {
+                UpdateWaterLevel(waterRegenRate);
             };
 
 

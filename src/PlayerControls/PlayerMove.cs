@@ -54,8 +54,8 @@ namespace PlayerControls {
                 // Once pointIndex reaches endPoint the walk is over, and the else branch fires the
                 // queued action instead.
                 if (pointIndex < endPoint) {
-                    transform.position = Vector2.MoveTowards(transform.position, path[pointIndex], step);
                     angle = AngleBetweenVector2(transform.position, path[pointIndex]);
+                    transform.position = Vector2.MoveTowards(transform.position, path[pointIndex], step);
                     // Exact equality works because MoveTowards lands exactly on the target when
                     // the remaining distance is at most one step.
                     if (new Vector2(transform.position.x, transform.position.y) == path[pointIndex]) {

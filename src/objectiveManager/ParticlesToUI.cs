@@ -31,8 +31,7 @@ namespace objectiveManager {
         }
         public void SpawnNumbers() {
             if (this != null) {
-                // The speed is fixed at 700 per second; the moveSpeed field is not used.
-                transform.position = Vector3.MoveTowards(transform.position, resourcePosition.transform.position, 700f * Time.deltaTime);
+                transform.position = Vector3.MoveTowards(transform.position, resourcePosition.transform.position, moveSpeed * Time.deltaTime);
             }
             // The 0.5 threshold is in canvas units, so arrival happens within about one frame of
             // the step.
