@@ -14,8 +14,8 @@ using VendingMachines;
 namespace Example
 {
     /// <summary>
-    /// Builds the level scene in code, as shared/scene.md lays it out, and loads it as scene 1: the engine's
-    /// part, since engine scenes are not written here. Art and sound are blank placeholders with a name.
+    /// Builds the level scene in code and loads it as scene 1: the engine's part, since engine scenes are
+    /// not written here. Art and sound are blank placeholders with a name.
     /// </summary>
     public static class Level
     {
