@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -34,6 +35,8 @@ public class GardenTests : Play
         Assert.Contains("sound: sad", Do("wait 20"));
         Assert.Null(PlantAt(6, -3));
         Assert.False(thirsty);
+        var onTick = (System.Delegate)typeof(TimeTick.TimeTickSystem).GetField("OnTick", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        Assert.DoesNotContain(onTick.GetInvocationList(), handler => ReferenceEquals(handler.Target, thirsty));
         Assert.Equal(20, Slider(watered, "HealthSlider").value);
     }
 

@@ -25,6 +25,7 @@ namespace PlayerControls
 
         public Slider currentWaterLevelDisplay;
         ResourceManager resourceManager;
+        System.EventHandler<TimeTickSystem.OnTickEventArgs> onTick;
 
         void Start()
         {
@@ -38,10 +39,11 @@ namespace PlayerControls
 
             currentWaterLevelDisplay.maxValue = waterCapacity;
 
-            TimeTickSystem.OnTick += (object sender, TimeTickSystem.OnTickEventArgs e) => 
+            onTick = (object sender, TimeTickSystem.OnTickEventArgs e) => 
             {
                 UpdateWaterLevel(waterRegenRate);
             };
+            TimeTickSystem.OnTick += onTick;
 
 
         }
@@ -50,6 +52,11 @@ namespace PlayerControls
         {
             // continuously check if the player has any water in inventory
             hasWater = resourceManager.GetWaterBalance() > 0;
+        }
+
+        private void OnDestroy()
+        {
+            TimeTickSystem.OnTick -= onTick;
         }
 
         public void fillWater(GameObject plant)

@@ -48,6 +48,7 @@ namespace plantManager
         private ParticleManager particleManager;
 
         public bool startsFullyGrown;
+        EventHandler<TimeTickSystem.OnTickEventArgs> onTick;
         //when the script attached, matched with the scriptable object
         void OnValidate()
         {
@@ -106,13 +107,14 @@ namespace plantManager
             /*
              * Event subscription, runs on every tick of the TimeTickSystem
              */
-            TimeTickSystem.OnTick += delegate (object sender, TimeTickSystem.OnTickEventArgs e)
+            onTick = delegate (object sender, TimeTickSystem.OnTickEventArgs e)
             {
                 UpdateLifetime();
                 UpdateHealth(-healthDamage);
                 // Water can go below zero; it is not clamped.
                 UpdateWaterLevel(-plant.dryRate);
             };
+            TimeTickSystem.OnTick += onTick;
 
             if (plant.dryRate != 0)
             {
@@ -184,6 +186,12 @@ namespace plantManager
                 Grow();
             }
            
+        }
+
+        // The tick event is static, so a destroyed plant must leave it.
+        void OnDestroy()
+        {
+            TimeTickSystem.OnTick -= onTick;
         }
 
         public void RestoreWaterLevel()

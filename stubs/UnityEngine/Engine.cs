@@ -116,8 +116,11 @@ namespace UnityEngine
         static bool Fits(ParameterInfo[] parameters, object[] args) => parameters.Length == 0 ||
             parameters.Length == 1 && args.Length == 1 && (args[0] == null ? !parameters[0].ParameterType.IsValueType : parameters[0].ParameterType.IsInstanceOfType(args[0]));
 
+        /// <summary>Destroys the object, or its whole tree: OnDestroy goes to each script that has awoken.</summary>
         static void Kill(Object obj)
         {
+            IEnumerable<Component> dying = obj is GameObject o ? o.Tree().SelectMany(g => g.components) : new[] { obj as Component };
+            foreach (MonoBehaviour b in dying.OfType<MonoBehaviour>().Where(b => b.awoken && b).ToList()) Try(() => Send(b, "OnDestroy"));
             if (obj is GameObject go)
             {
                 go.transform.SetParent(null);
