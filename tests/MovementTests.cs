@@ -51,7 +51,7 @@ public class MovementTests : Play
         x = Player.position.x;
         Assert.True(x > 6.15f);
         Do("move -1 0 0.5");
-        Assert.True(Player.position.x > x + 1);
+        Assert.Equal(x, Player.position.x);
     }
 
     [Fact]

@@ -66,14 +66,15 @@ namespace PlayerControls
         }
 
         /// <summary>
-        /// Exiting any Movable trigger clears the flag even if still inside another overlapping
-        /// one.
+        /// Exiting any Movable trigger clears the flag and stops the body, even if still inside
+        /// another overlapping one.
         /// </summary>
         private void OnTriggerExit2D(Collider2D collision)
         {
             if (collision.tag == "Movable")
             {
                 withinBounds = false;
+                rb.velocity = Vector2.zero;
             }
         }
 
