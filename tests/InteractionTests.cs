@@ -46,6 +46,7 @@ public class InteractionTests : Play
 
         var far = PlantAt(6, -3);
         resources.SetWaterBalance(5);
+        Do("click " + Cell(0, 5), "press UpgradeButton", "wait 0.3");
         Assert.Contains("sound: splash", Do("click " + Cell(6, -3), "press WaterButton", "wait 2.5"));
         Assert.True(Vector3.Distance(Player.position, far.transform.position) <= 1.25f);
     }
@@ -89,6 +90,10 @@ public class InteractionTests : Play
         Assert.False(carried);
         Assert.Null(Carried);
         Assert.Equal(3, Biomass);
+
+        var next = PlantAt(-3, -1);
+        Do("click " + Cell(-2, -1), "wait 2", "hold " + Cell(-3, -1));
+        Assert.Same(next.gameObject, Carried);
     }
 
     [Fact]

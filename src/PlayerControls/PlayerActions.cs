@@ -496,6 +496,7 @@ namespace PlayerControls
                 particleManager.SpawnBioUIObject(currentPickup.transform.position);
                 Destroy(currentPickup);
                 currentPickup = null;
+                readyToPutDown = false;
             }
             else if (selectedPlant != null && selectedPlant.tag == "Plant" && selectedPlant.GetComponent<PlantManager>().fullyGrown == true)
             {

@@ -111,6 +111,7 @@ namespace PlayerControls {
             // the action fires there.
             endPoint = path.Length - 1;
             actionToInvoke = action;
+            targetToInvoke = null;
         }
         public void moveAction(Vector3 endPos, string action, GameObject target) {
             path = GetPath(endPos);
