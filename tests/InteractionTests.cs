@@ -33,6 +33,7 @@ public class InteractionTests : Play
         Assert.Equal(10, fern.currentWaterLevel);
         Assert.Equal(10f, Slider(fern, "WaterSlider").value);
         Assert.Equal(4, Water);
+        Assert.Equal(4f, Get<UnityEngine.UI.Slider>("BucketWater").value);
     }
 
     [Fact]

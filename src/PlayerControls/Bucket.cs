@@ -75,6 +75,7 @@ namespace PlayerControls
             // Callers pass a negative amount to spend water, e.g. -1 per watering; a balance
             // driven below zero is clamped back to 0.
             resourceManager.UpdateWaterBalance(amount);
+            waterLevel = resourceManager.GetWaterBalance();
             currentWaterLevelDisplay.value = waterLevel;
             if (resourceManager.GetWaterBalance() <= 0) resourceManager.SetWaterBalance(0);
             // Cleared even when water remains; Update recomputes it from the balance on the next
@@ -99,6 +100,7 @@ namespace PlayerControls
                     resourceManager.UpdateWaterBalance(amount);
                 }
 
+                waterLevel = resourceManager.GetWaterBalance();
                 currentWaterLevelDisplay.value = waterLevel;
             }
         }
