@@ -245,6 +245,7 @@ namespace PlayerControls
                     audioManager.Put_Down();
                     currentPickup = null;
                     readyToPutDown = false;
+                    Destroy(putDownPos);
                     putDownPos = null;
                     Debug.Log("Delayed");
                 }
@@ -292,10 +293,10 @@ namespace PlayerControls
                                 }
                                 else
                                 {
-                                    // A new marker object is made per far click and never
-                                    // destroyed here; PutDown is expected to run again after the
-                                    // walk.
-                                    putDownPos = new GameObject("putDownMarker");
+                                    // One marker object is kept for far clicks and destroyed by
+                                    // the delayed put-down; PutDown is expected to run again after
+                                    // the walk.
+                                    if (putDownPos == null) putDownPos = new GameObject("putDownMarker");
                                     putDownPos.transform.position = localGrid.GetCellCenterLocal(gridPosition);
                                     playerMove.moveAction(localGrid.GetCellCenterLocal(gridPosition), "PutDown");
                                 }
@@ -340,7 +341,7 @@ namespace PlayerControls
 
         /// <summary>
         /// Arrival callback for a walk; with no water it plays an error instead of walking again,
-        /// then clears the selection.
+        /// then clears the selection, which a new walk keeps for its own callback.
         /// </summary>
         public void FillWater()
         {
@@ -365,6 +366,7 @@ namespace PlayerControls
                         if (bucket.HasWater() == true)
                         {
                             playerMove.moveAction(selectedPlant.transform.position, "FillWater");
+                            return;
                         }
                         else
                         {
@@ -527,7 +529,6 @@ namespace PlayerControls
                         resourceManager.UpdateBiomassBalance(targetPlant.GetComponent<PlantManager>().plant.biomassYield);
                         Debug.Log("Recycled " + targetPlant.name + " for " + targetPlant.GetComponent<PlantManager>().plant.biomassYield + " biomass.");
                         particleManager.SpawnHarvestParticles(targetPlant.transform.position);
-                        particleManager.SpawnBioUIObject(targetPlant.transform.position);
                         particleManager.SpawnBioUIObject(targetPlant.transform.position);
                         Destroy(targetPlant);
                         selectedPlant = null;

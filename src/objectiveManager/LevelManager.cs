@@ -275,6 +275,7 @@ namespace objectiveManager {
         }
         public void CompletedLevel() {
             levelComplete = true;
+            readyToGrow = false;
             nextLevelWindow.SetActive(true);
         }
     }
