@@ -32,7 +32,7 @@ namespace UnityEngine.Events
     {
         readonly List<Action> listeners = new List<Action>();
         public void AddListener(Action call) => listeners.Add(call);
-        public void Invoke() => listeners.ForEach(call => call());
+        public void Invoke() => listeners.ForEach(Engine.Try);
     }
 }
 

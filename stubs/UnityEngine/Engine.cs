@@ -67,8 +67,8 @@ namespace UnityEngine
             if (b && b.isActiveAndEnabled) Try(call);
         }
 
-        /// <summary>As in the engine, an exception in a script is printed and the frame goes on.</summary>
-        static void Try(Action call)
+        /// <summary>As in the engine, an exception in a script or a UI listener is printed and the frame goes on.</summary>
+        internal static void Try(Action call)
         {
             try { call(); }
             catch (Exception e) { Console.WriteLine(e); }
