@@ -231,7 +231,9 @@ namespace Example
             var playerBase = player.AddComponent<SpriteRenderer>();
             playerBase.sprite = Art("eb_Base");
             playerBase.sortingOrder = 4;
-            player.AddComponent<PlayerMove>().speed = 2;
+            var move = player.AddComponent<PlayerMove>();
+            move.speed = 2;
+            move.angle = -90; // faces down, as the robot's first sprite
             var actions = player.AddComponent<PlayerActions>();
             actions.pickupRange = 1.25f;
             actions.mouseHoldTimeMax = 0.3f;
