@@ -341,7 +341,7 @@ namespace PlayerControls
 
         /// <summary>
         /// Arrival callback for a walk; with no water it plays an error instead of walking again,
-        /// then clears the selection, which a new walk keeps for its own callback.
+        /// then clears the selection. A new walk keeps the selection for its own callback.
         /// </summary>
         public void FillWater()
         {
