@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine;
-using UnityEngine.SceneManagement;
 
 using TimeTick;
 using objectiveManager;
