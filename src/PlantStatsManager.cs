@@ -46,11 +46,11 @@ public class PlantStatsManager : MonoBehaviour
     //create stats panel
     public void CreateStats()
     {
-        GameObject prefab = Instantiate(plantStatsPrefab, transform.position, transform.rotation);
-        prefab.transform.SetParent(canvas.transform, false);
-        StatisticsMenu = prefab;
+        GameObject statsPanel = Instantiate(plantStatsPrefab, transform.position, transform.rotation);
+        statsPanel.transform.SetParent(canvas.transform, false);
+        StatisticsMenu = statsPanel;
         // The name must match the lookup in Update.
-        prefab.name = "PlantStats";
+        statsPanel.name = "PlantStats";
 
     }
     public void DestroyStats()

@@ -136,15 +136,15 @@ namespace PlayerControls {
         public bool isOccupied(Vector2 pos) {
             // The 0.1 radius only catches colliders at this point; only "Plant" and "Pickup" tags
             // count as occupying it.
-            Collider2D[] number = Physics2D.OverlapCircleAll(pos, 0.1f, interactableLayer);
-            int plant = 0;
-            foreach (Collider2D item in number) {
+            Collider2D[] objectsInRadius = Physics2D.OverlapCircleAll(pos, 0.1f, interactableLayer);
+            int gridCheckCounter = 0;
+            foreach (Collider2D item in objectsInRadius) {
                 if (item.tag == "Plant" || item.tag == "Pickup") {
 
-                    plant++;
+                    gridCheckCounter++;
                 }
             }
-            if (plant > 0) {
+            if (gridCheckCounter > 0) {
                 return true;
             }
             return false;
@@ -160,7 +160,7 @@ namespace PlayerControls {
         }
         Vector2[] GetPath() {
             List<Vector2> path = new List<Vector2>();
-            int debuggingInt = 0;
+            int stepCount = 0;
             float stepLengthX = 0;
             float stepLengthY = 0;
             Vector2 tile = GetCellCenter(transform.position);
@@ -204,10 +204,10 @@ namespace PlayerControls {
                 // Every snapped step is added to the path, including the final one that lands on
                 // the marker.
                 path.Add(tile);
-                debuggingInt++;
+                stepCount++;
                 // Stops after 1001 steps and returns the partial path, so the player walks only
                 // part of the way.
-                if (debuggingInt > 1000) {
+                if (stepCount > 1000) {
                     Debug.Log("Took too long to calculate path");
                     break;
                 }
@@ -220,7 +220,7 @@ namespace PlayerControls {
         /// </summary>
         Vector2[] GetPath(Vector3 endPos) {
             List<Vector2> path = new List<Vector2>();
-            int debuggingInt = 0;
+            int stepCount = 0;
             float stepLengthX = 0;
             float stepLengthY = 0;
             Vector2 tile = GetCellCenter(transform.position);
@@ -256,8 +256,8 @@ namespace PlayerControls {
                 tile += new Vector2(stepLengthX, stepLengthY);
                 tile = GetCellCenter(tile);
                 path.Add(tile);
-                debuggingInt++;
-                if (debuggingInt > 1000) {
+                stepCount++;
+                if (stepCount > 1000) {
                     Debug.Log("Took too long to calculate path");
                     break;
                 }

@@ -160,16 +160,16 @@ namespace objectiveManager {
             return levelGoals[completedObjectives][i].objectiveType;
         }
         void ObjectiveCheck() {
-            int tempInt = 0;
+            int completeCount = 0;
             foreach (Objective keyObjective in levelGoals[completedObjectives]) {
                 if (keyObjective.objectiveComplete) {
-                    tempInt++;
+                    completeCount++;
                 }
             }
 
             // All objectives in the stage must be complete; an empty stage counts as ready right
             // away.
-            if (tempInt >= levelGoals[completedObjectives].Length) {
+            if (completeCount >= levelGoals[completedObjectives].Length) {
                 readyToGrow = true;
                 GameObject.Find("Mother Plant").GetComponent<UppgradeAnimation>().started = true;
             }
@@ -249,7 +249,7 @@ namespace objectiveManager {
             // Sized to the current stage; zero when no stages remain or the stage is unassigned.
             objectiveProgress = new int[completedObjectives < levelGoals.Length && levelGoals[completedObjectives] != null ? levelGoals[completedObjectives].Length : 0];
             completionText.gameObject.SetActive(false);
-            int tempInt = 0;
+            int objectiveIndex = 0;
             if (completedObjectives < levelGoals.Length) {
                 foreach (Objective keyObjective in levelGoals[completedObjectives]) {
                     Debug.Log("Made one objective from " + levelGoals[completedObjectives]);
@@ -265,10 +265,9 @@ namespace objectiveManager {
                         newObjective.transform.GetChild(0).gameObject.GetComponent<Text>().text = keyObjective.resourceToCollect;
                     }
 
-                    // tempInt matches the objectiveProgress index, which starts at 0 for every
-                    // row.
-                    newObjective.transform.GetChild(1).gameObject.GetComponent<Text>().text = objectiveProgress[tempInt] + "/" + keyObjective.amountToComplete;
-                    tempInt++;
+                    // objectiveIndex keeps step with objectiveProgress, whose entries all start at 0.
+                    newObjective.transform.GetChild(1).gameObject.GetComponent<Text>().text = objectiveProgress[objectiveIndex] + "/" + keyObjective.amountToComplete;
+                    objectiveIndex++;
                 }
             }
 

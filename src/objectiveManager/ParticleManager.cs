@@ -60,8 +60,8 @@ namespace objectiveManager {
                 // given.
                 partObject.transform.position = targetPos;
                 uiTextToSpawn = uiTexts[0];
-                GameObject biomassObject = Instantiate(uiTextToSpawn, targetPos, Quaternion.identity, levelCanvas);
-                biomassObject.transform.position = targetPos;
+                GameObject textObject = Instantiate(uiTextToSpawn, targetPos, Quaternion.identity, levelCanvas);
+                textObject.transform.position = targetPos;
             }
 
         }
@@ -72,8 +72,8 @@ namespace objectiveManager {
                 GameObject partObject = Instantiate(uiObjectToSpawn, targetPos, Quaternion.identity, levelCanvas);
                 partObject.transform.position = targetPos;
                 uiTextToSpawn = uiTexts[1];
-                GameObject biomassObject = Instantiate(uiTextToSpawn, targetPos, Quaternion.identity, levelCanvas);
-                biomassObject.transform.position = targetPos;
+                GameObject textObject = Instantiate(uiTextToSpawn, targetPos, Quaternion.identity, levelCanvas);
+                textObject.transform.position = targetPos;
 
             }
         }
@@ -85,8 +85,8 @@ namespace objectiveManager {
                 GameObject partObject = Instantiate(uiObjectToSpawn, targetPos, Quaternion.identity, levelCanvas);
                 partObject.transform.position = targetPos;
                 uiTextToSpawn = uiTexts[2];
-                GameObject biomassObject = Instantiate(uiTextToSpawn, targetPos, Quaternion.identity, levelCanvas);
-                biomassObject.transform.position = targetPos;
+                GameObject textObject = Instantiate(uiTextToSpawn, targetPos, Quaternion.identity, levelCanvas);
+                textObject.transform.position = targetPos;
             }
         }
         /// <summary>
