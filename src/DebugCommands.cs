@@ -53,9 +53,9 @@ public class DebugCommands : MonoBehaviour
                 if (plant.GetComponent<PlantManager>() != null)
                 {
                     PlantManager thisPlantManager = plant.GetComponent<PlantManager>();
-                    // Sets water to half capacity; integer division comes before the rounding, so
-                    // a capacity of 7 gives 3.
-                    thisPlantManager.currentWaterLevel = (Mathf.RoundToInt(thisPlantManager.plant.waterCapacity / 2));
+                    // Sets water to half capacity, rounded down by integer division, so a capacity
+                    // of 7 gives 3.
+                    thisPlantManager.currentWaterLevel = thisPlantManager.plant.waterCapacity / 2;
                 }
             }
         }

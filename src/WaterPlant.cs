@@ -79,8 +79,7 @@ public class WaterPlant : MonoBehaviour
 
     public void UpdateParameters()
     {
-        var loadParameters = Resources.Load<WaterPlantParameters>("Plant_Parameters/WaterPlantParameters");
-        parameters = loadParameters;
+        parameters = Resources.Load<WaterPlantParameters>("Plant_Parameters/WaterPlantParameters");
     }
 
   void SpurtWater()

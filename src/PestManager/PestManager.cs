@@ -44,7 +44,7 @@ namespace PestManager
 			plants = GameObject.FindGameObjectsWithTag ("Plant");
 			// The int overload of Random.Range excludes the top, so every index is valid; it
 			// throws on an empty scene.
-			targerPlant = plants[Mathf.RoundToInt (Random.Range (0, plants.Length))];
+			targerPlant = plants[Random.Range (0, plants.Length)];
 		}
 	}
 }

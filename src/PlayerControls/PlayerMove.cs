@@ -155,8 +155,7 @@ namespace PlayerControls {
             Vector3Int cell = grid.LocalToCell(target);
             // Adds a quarter cell to the Unity cell center. For a 1.4 x 0.6 cell that shifts it by
             // (0.35, 0.15). Path positions rely on this same offset for their equality checks.
-            Vector3 centerCoordinate = grid.GetCellCenterLocal(cell) + grid.cellSize /4;
-            return centerCoordinate;
+            return grid.GetCellCenterLocal(cell) + grid.cellSize /4;
         }
         Vector2[] GetPath() {
             List<Vector2> path = new List<Vector2>();
