@@ -274,7 +274,7 @@ namespace PlayerControls {
         }
         /// <summary>
         /// Returns a signed angle in degrees from +x, from -180 to 180, negative when the target is
-        /// below. Public angle exposes it, likely for facing.
+        /// below. CharacterAnimationSystem reads it through the public angle to pick the sprite.
         /// </summary>
         int AngleBetweenVector2(Vector2 vec1, Vector2 vec2) {
             Vector2 diference = vec2 - vec1;
